@@ -27,6 +27,7 @@ namespace WinFirewallHandler
                 return;
             try
             {
+                CheckIfFirewallIsOn();
                 AuthorizeApplication(arrCmdLnArgs[1], arrCmdLnArgs[2], NetFwTypeLib.NET_FW_SCOPE_.NET_FW_SCOPE_ALL, NetFwTypeLib.NET_FW_IP_VERSION_.NET_FW_IP_VERSION_ANY);
             }
             catch (Exception ex)
