@@ -9,7 +9,7 @@ namespace WinFirewallHandler
     {
         static void Main(string[] args)
         {
-            FirewallExceptionHandler app = new FirewallExceptionHandler();
+            new FirewallExceptionHandler();
         }
     }
 
